@@ -18,7 +18,7 @@ namespace Pobierator
 
             Directory.CreateDirectory(folderDocelowy);
 
-            if (!Directory.Exists(folderDocelowy + "platforms"))
+            if (!File.Exists(folderDocelowy + "platforms/qwindows.dll"))
             {
                 Directory.CreateDirectory(folderDocelowy + "platforms");
                 Console.WriteLine("Pobieranie pliku qwindows.dll");

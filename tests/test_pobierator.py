@@ -35,11 +35,18 @@ def test_first_run_fetches_library_and_sample_data(tmp_path, proxy):
 def test_later_run_keeps_what_is_there_and_skips_data_on_n(tmp_path, proxy):
     target = tmp_path / 'BIBLIOTEKA'
     (target / 'platforms').mkdir(parents=True)
-    (target / 'Qt5Core.dll').write_bytes(b'old')
+    for name in ['platforms/qwindows.dll', 'Qt5Core.dll']:
+        (target / name).write_bytes(b'old')
     (target / 'Biblioteka.exe').write_bytes(b'old')
     run(tmp_path, b'nx', proxy)
-    assert (target / 'Qt5Core.dll').read_bytes() == b'old'
-    assert not (target / 'platforms' / 'qwindows.dll').exists()
+    for name in ['platforms/qwindows.dll', 'Qt5Core.dll']:
+        assert (target / name).read_bytes() == b'old'
     for name in [*DLLS[:3], *DLLS[4:], 'Biblioteka.exe']:
         assert (target / name).read_bytes() == (STUBS / name).read_bytes()
     assert not (target / 'data.dat').exists()
+
+
+def test_run_after_failed_plugin_download_fetches_it(tmp_path, proxy):
+    (tmp_path / 'BIBLIOTEKA' / 'platforms').mkdir(parents=True)
+    target = run(tmp_path, b'nx', proxy)
+    assert (target / 'platforms/qwindows.dll').read_bytes() == (STUBS / 'platforms/qwindows.dll').read_bytes()
