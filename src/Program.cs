@@ -11,7 +11,6 @@ namespace Pobierator
             string[] pliki_dll = new string[] { "libgcc_s_dw2-1.dll", "libstdc++-6.dll", "libwinpthread-1.dll", "Qt5Core.dll", "Qt5Gui.dll", "Qt5Widgets.dll" };
 
             string url = "http://downloads.example/bibl/";
-            string kompletUrl = null;
             string folderDocelowy = "BIBLIOTEKA/";
 
             WebClient downloadFile = new WebClient();
@@ -31,10 +30,8 @@ namespace Pobierator
             {
                 if (!File.Exists(folderDocelowy + plik))
                 {
-                    kompletUrl = url + plik;
-
                     Console.WriteLine("Pobieranie pliku \"{0}\"", folderDocelowy + plik);
-                    downloadFile.DownloadFile(kompletUrl, folderDocelowy + plik);
+                    downloadFile.DownloadFile(url + plik, folderDocelowy + plik);
                     Console.WriteLine("Pobrano \"{0}\"\n", folderDocelowy + plik);
                 }
 
